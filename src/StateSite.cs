@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using System.Data.SqlClient;
+using System.Data;
+
+namespace OnlineUserInAsp
+{
+    public class StateSite
+    {
+        static private bool CheckDate()
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            {
+                string stq = "Select * From StateSite Where Date=@Date";
+                SqlCommand cmd = new SqlCommand(stq, conn);
+                cmd.Parameters.AddWithValue("@Date", DateTime.Now.Date);
+                conn.Open();
+                SqlDataReader dr = cmd.ExecuteReader();
+                if (dr.Read())
+                    return true;
+                else
+                    return false;
+            }
+        }
+        static public void SeeSite()
+        {
+            SqlConnection conn = new SqlConnection(ConnectionString);
+            string stq="";
+            SqlCommand cmd = new SqlCommand();
+            cmd.Connection = conn;
+            if (CheckDate())
+            {
+                 stq = "Update StateSite Set See+=1 Where Date=@Date";
+                 cmd.CommandText = stq;
+                 cmd.Parameters.AddWithValue("@Date", DateTime.Now.Date);
+                
+            }
+            else
+            {
+                stq = "Insert Into StateSite (See,Date) Values (@See,@Date)";
+                cmd.CommandText = stq;
+                cmd.Parameters.AddWithValue("@See", 1);
+                cmd.Parameters.AddWithValue("@Date", DateTime.Now.Date);
+            }
+
+            conn.Open();
+            cmd.ExecuteNonQuery();
+            conn.Close();
+
+        }
+        static public DataSet GetState()
+        {
+            SqlConnection conn = new SqlConnection(ConnectionString);
+            string stq = "select sum(See) as[All] ," + "(select See from StateSite where Date=@Now)as[Now],"
+                          + "(select See from StateSite where Date=@Last)as[Last] From StateSite";
+            SqlDataAdapter cmd = new SqlDataAdapter(stq, conn);
+            cmd.SelectCommand.Parameters.AddWithValue("@Now", DateTime.Now.Date);
+            cmd.SelectCommand.Parameters.AddWithValue("@Last", DateTime.Now.Date.AddDays(-1));
+            DataSet ds = new DataSet();
+            cmd.Fill(ds);
+            return ds;
+        }
+
+
+
+
+        private static string ConnectionString = "Data Source=.;Initial Catalog=Example_States;User ID=sa;Password=YOUR_PASSWORD";
+        
+    }
+    
+}
