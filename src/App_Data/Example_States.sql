@@ -1,0 +1,1 @@
+CREATE TABLE StateSite (See int, Date date);
