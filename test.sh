@@ -42,8 +42,10 @@ visits_are_counted_per_day() {
     page=$(get b)
     now=$(count lblSeeNow) all=$(count lblSeeAll)
     page=$(get b) && is lblSeeNow "$((now + 1)) نفر" && is lblSeeAll "$((all + 1)) نفر" && is lblSeeLast "5 نفر" || return 1
-    stop; start   # the counts stay in the stand-in's database file
-    page=$(get b) && is lblSeeNow "$((now + 2)) نفر" && is lblSeeAll "$((all + 2)) نفر"
+    stop   # a new day: the rows move back a day in the stand-in's database file, which keeps them
+    sqlite3 "$work/Example_States.db" "UPDATE StateSite SET Date = date(Date, '-1 day')"
+    start; (for i in $(seq 10); do curl -s http://127.0.0.1:8080/ & done; wait) > /dev/null   # ten first visits at once
+    page=$(get b) && is lblSeeNow "10 نفر" && is lblSeeLast "$((now + 2)) نفر" && is lblSeeAll "$((all + 12)) نفر"
 }
 
 start

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Data.SqlClient;
 using System.Data;
+using System.Runtime.CompilerServices;
 
 namespace OnlineUserInAsp
 {
@@ -22,6 +23,7 @@ namespace OnlineUserInAsp
                     return false;
             }
         }
+        [MethodImpl(MethodImplOptions.Synchronized)]   // one check and insert at a time: a day gets one row
         static public void SeeSite()
         {
             SqlConnection conn = new SqlConnection(ConnectionString);
