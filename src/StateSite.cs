@@ -27,20 +27,17 @@ namespace OnlineUserInAsp
         static public void SeeSite()
         {
             SqlConnection conn = new SqlConnection(ConnectionString);
-            string stq="";
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = conn;
             if (CheckDate())
             {
-                 stq = "Update StateSite Set See+=1 Where Date=@Date";
-                 cmd.CommandText = stq;
+                 cmd.CommandText = "Update StateSite Set See+=1 Where Date=@Date";
                  cmd.Parameters.AddWithValue("@Date", DateTime.Now.Date);
                 
             }
             else
             {
-                stq = "Insert Into StateSite (See,Date) Values (@See,@Date)";
-                cmd.CommandText = stq;
+                cmd.CommandText = "Insert Into StateSite (See,Date) Values (@See,@Date)";
                 cmd.Parameters.AddWithValue("@See", 1);
                 cmd.Parameters.AddWithValue("@Date", DateTime.Now.Date);
             }
