@@ -12,8 +12,8 @@ namespace OnlineUserInAsp
         {
             using (SqlConnection conn = new SqlConnection(ConnectionString))
             {
-                string stq = "Select * From StateSite Where Date=@Date";
-                SqlCommand cmd = new SqlCommand(stq, conn);
+                string query = "Select * From StateSite Where Date=@Date";
+                SqlCommand cmd = new SqlCommand(query, conn);
                 cmd.Parameters.AddWithValue("@Date", DateTime.Now.Date);
                 conn.Open();
                 SqlDataReader dr = cmd.ExecuteReader();
@@ -50,13 +50,13 @@ namespace OnlineUserInAsp
         static public DataSet GetState()
         {
             SqlConnection conn = new SqlConnection(ConnectionString);
-            string stq = "select sum(See) as[All] ," + "(select See from StateSite where Date=@Now)as[Now],"
+            string query = "select sum(See) as[All] ," + "(select See from StateSite where Date=@Now)as[Now],"
                           + "(select See from StateSite where Date=@Last)as[Last] From StateSite";
-            SqlDataAdapter cmd = new SqlDataAdapter(stq, conn);
-            cmd.SelectCommand.Parameters.AddWithValue("@Now", DateTime.Now.Date);
-            cmd.SelectCommand.Parameters.AddWithValue("@Last", DateTime.Now.Date.AddDays(-1));
+            SqlDataAdapter adapter = new SqlDataAdapter(query, conn);
+            adapter.SelectCommand.Parameters.AddWithValue("@Now", DateTime.Now.Date);
+            adapter.SelectCommand.Parameters.AddWithValue("@Last", DateTime.Now.Date.AddDays(-1));
             DataSet ds = new DataSet();
-            cmd.Fill(ds);
+            adapter.Fill(ds);
             return ds;
         }
 
