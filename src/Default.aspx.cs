@@ -19,9 +19,9 @@ namespace OnlineUserInAsp
             lblSeeAll.Text = ds.Tables[0].Rows[0]["All"] + " نفر";
             lblSeeLast.Text = ds.Tables[0].Rows[0]["Last"] + " نفر";
             lblSeeNow.Text = ds.Tables[0].Rows[0]["Now"] + " نفر";
-            var browsers = Request.Browser;
-            lblBrowser.Text = HttpUtility.HtmlEncode(browsers.Browser);
-            lblWindows.Text = HttpUtility.HtmlEncode(browsers.Platform);
+            var browser = Request.Browser;
+            lblBrowser.Text = HttpUtility.HtmlEncode(browser.Browser);
+            lblWindows.Text = HttpUtility.HtmlEncode(browser.Platform);
 
 
         }
