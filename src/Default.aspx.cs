@@ -15,7 +15,7 @@ namespace OnlineUserInAsp
         {
             lblOnline.Text = Application["OnlineUsers"] + " نفر";
             lblIP.Text= HttpUtility.HtmlEncode(GetUser_IP());
-            System.Data.DataSet ds = StateSite.GetState();
+            DataSet ds = StateSite.GetState();
             lblSeeAll.Text = ds.Tables[0].Rows[0]["All"] + " نفر";
             lblSeeLast.Text = ds.Tables[0].Rows[0]["Last"] + " نفر";
             lblSeeNow.Text = ds.Tables[0].Rows[0]["Now"] + " نفر";
@@ -30,7 +30,7 @@ namespace OnlineUserInAsp
             string ipList = string.Empty;
             if (HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"] != null)
             {
-                ipList = HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"].ToString();
+                ipList = HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
             }
             else if (HttpContext.Current.Request.UserHostAddress.Length != 0)
             {
